@@ -49,6 +49,9 @@ public class enemyAirshipManager : MonoBehaviour
 
     void pickSequence()
     {
+        // No new wave starts once the spawner is disabled
+        if (!canSpawn) return;
+
         int maxSeq = 6;
 
         // seqNum is 0 to 5. It is 6 only if Random.value is exactly 1, which falls through to a
