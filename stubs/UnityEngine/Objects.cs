@@ -190,7 +190,7 @@ namespace UnityEngine
         public static float GetAxisRaw(string axisName) => held.TryGetValue(axisName, out float value) ? value : 0f;
         public static bool anyKey => held.Count > 0;
 
-        public static void Hold(string name, float value = 1f)
+        public static void Hold(string name, float value)
         {
             if (!held.ContainsKey(name)) pressed.Add(name);
             held[name] = value;
