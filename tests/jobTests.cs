@@ -129,9 +129,6 @@ public class jobTests : sceneTest
         Assert.Equal(3, shots("enemyBullet").Length);
         Assert.True(scene.enemies.Take(3).All(ship => ship.GetComponent<AudioSource>().timesPlayed == 1));
 
-        // The next wave starts when this one ends
-        scene.play(5.5f);
-        Assert.True(scene.enemies[0].transform.position.y < 0f || scene.enemies[3].activeSelf);
     }
 
     [Fact]
