@@ -128,7 +128,6 @@ public class jobTests : sceneTest
         scene.play(1.7f);
         Assert.Equal(3, shots("enemyBullet").Length);
         Assert.True(scene.enemies.Take(3).All(ship => ship.GetComponent<AudioSource>().timesPlayed == 1));
-
     }
 
     [Fact]
