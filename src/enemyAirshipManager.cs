@@ -40,6 +40,9 @@ public class enemyAirshipManager : MonoBehaviour
     
     public void enableSpawner(bool status)
     {
+        // A second enable starts no second chain of waves
+        if (status == canSpawn) return;
+
         canSpawn = status;
 
         // The first wave is always Seq1. Each sequence calls pickSequence when it finishes, so
@@ -286,7 +289,7 @@ public class enemyAirshipManager : MonoBehaviour
             {
                 // Random gun for each airship
                 randNum = (int)(Random.value * airships.Length);
-            } while (shipFired[randNum]);
+            } while (randNum == airships.Length || shipFired[randNum]);
 
             // Fire the Gun
             airshipScripts[(int)randNum].fireLeftGun();
@@ -306,14 +309,14 @@ public class enemyAirshipManager : MonoBehaviour
             shipFired[i] = false;
         }
 
-        for (int i = 0; i < airships2.Length; i++)
+        for (int i = 0; i < airships.Length; i++)
         {
             int randNum = 0;
             do
             {
                 // Random gun for each airship
                 randNum = (int)(Random.value * airships.Length);
-            } while (shipFired[randNum]);
+            } while (randNum == airships.Length || shipFired[randNum]);
 
             // Fire the Gun
             airshipScripts2[(int)randNum].fireLeftGun();

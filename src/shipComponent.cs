@@ -169,7 +169,7 @@ public class shipComponent : MonoBehaviour
         }
 
         // Changes the prompt sprite depending on how much damage it's taken.
-        if(repairSprite.sprite == repairSprites[0])
+        if(repairSprite.sprite == repairSprites[0] && health > 0)
         {
             repairSprite.sprite = repairSprites[1];
         }

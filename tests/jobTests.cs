@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -117,7 +119,10 @@ public class jobTests : sceneTest
     [Fact]
     public void wavesSpawnTheirShipsAndFire()
     {
+        enemyAirshipManager manager = shots("Untagged").Single(o => o.name == "enemy manager").GetComponent<enemyAirshipManager>();
         scene.play(0.02f, "space");
+        // A second enable starts no second chain of waves
+        manager.enableSpawner(true);
         Rigidbody2D first = scene.enemies[0].GetComponent<Rigidbody2D>();
         near(6f, -8f, scene.enemies[0].transform.position);
         Assert.Equal(2f, first.velocity.y, 2);
@@ -128,6 +133,15 @@ public class jobTests : sceneTest
         scene.play(1.7f);
         Assert.Equal(3, shots("enemyBullet").Length);
         Assert.True(scene.enemies.Take(3).All(ship => ship.GetComponent<AudioSource>().timesPlayed == 1));
+
+        // With a second pool longer than the first, its volley still ends
+        scene = new airshipScene();
+        manager = shots("Untagged").Single(o => o.name == "enemy manager").GetComponent<enemyAirshipManager>();
+        typeof(enemyAirshipManager).GetField("airships", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, scene.enemies.Take(2).ToArray());
+        for (int i = 3; i < 6; i++) enemyAt(i, 6f, 20f);
+        manager.StartCoroutine("FireEachShip2");
+        Assert.True(Task.Run(() => scene.play(1f)).Wait(10000));
+        Assert.Equal(2, shots("enemyBullet").Length);
     }
 
     [Fact]
