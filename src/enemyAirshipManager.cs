@@ -292,7 +292,7 @@ public class enemyAirshipManager : MonoBehaviour
             } while (randNum == airships.Length || shipFired[randNum]);
 
             // Fire the Gun
-            airshipScripts[(int)randNum].fireLeftGun();
+            airshipScripts[randNum].fireLeftGun();
 
             shipFired[randNum] = true;
        
@@ -319,7 +319,7 @@ public class enemyAirshipManager : MonoBehaviour
             } while (randNum == airships.Length || shipFired[randNum]);
 
             // Fire the Gun
-            airshipScripts2[(int)randNum].fireLeftGun();
+            airshipScripts2[randNum].fireLeftGun();
 
             shipFired[randNum] = true;
        
