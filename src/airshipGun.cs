@@ -73,7 +73,7 @@ public class airshipGun : MonoBehaviour
                 gunShipSide[gunNum].transform.position.z);
             // The spawn point is pushed bulletOffset along the ship's z rotation. With 0.5 at 90
             // degrees, the bullet starts 0.5 above the gun.
-            GameObject shot = Instantiate(bullet, pos, gunShipSide[gunNum].transform.rotation);
+            Instantiate(bullet, pos, gunShipSide[gunNum].transform.rotation);
 
             // Start timeout sequence
             StartCoroutine("gunTimer");

@@ -45,8 +45,7 @@ public class enemyAirship : MonoBehaviour
         if (gameObject.activeSelf)
         {
             // Create a new bullet from the current gun
-            Vector3 pos = new Vector3(leftGun.transform.position.x, leftGun.transform.position.y, leftGun.transform.position.z);
-            GameObject shot = Instantiate(bullet, pos, leftGun.transform.rotation);
+            Instantiate(bullet, leftGun.transform.position, leftGun.transform.rotation);
 
             aud.Play();
         }
@@ -57,8 +56,7 @@ public class enemyAirship : MonoBehaviour
         if (gameObject.activeSelf)
         {
             // Create a new bullet from the current gun
-            Vector3 pos = new Vector3(rightGun.transform.position.x, rightGun.transform.position.y, rightGun.transform.position.z);
-            GameObject shot = Instantiate(bullet, pos, rightGun.transform.rotation);
+            Instantiate(bullet, rightGun.transform.position, rightGun.transform.rotation);
 
             aud.Play();
         }
