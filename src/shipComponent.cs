@@ -180,7 +180,7 @@ public class shipComponent : MonoBehaviour
         }
     }
 
-    // Getter function for shipComponentHealthbar.cs
+    // Getter function for componentUI.cs
     public int getHealth()
     {
         return health;
